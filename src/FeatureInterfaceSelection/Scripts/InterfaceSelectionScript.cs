@@ -5,9 +5,7 @@ using NetworkLayout;
 using FeatureGenerics.Scripts;
 using CommLayer;
 using CommLayerInterface;
-using Utility.Extensions;
 using FeatureGenerics;
-using Utility.Types;
 
 /// <summary>
 /// Feature Interface Selection
@@ -34,7 +32,7 @@ class InterfaceSelectionScript : FeatureScript
 
 		DataTable selectedInterfaceFeatureData = new DataTable();
 		DataColumn _interface = selectedInterfaceFeatureData.
-			Columns.Add(Utility.FeatureSet.InterfaceSelection.SelectedInterface, typeof(FeatureInterfaceSelection.InterfacesRosemont));
+			Columns.Add(Utility.FeatureSet.InterfaceSelection.SelectedInterface, typeof(FeatureInterfaceSelection.InterfacesBrividex));
 
 		base.FeatureData.Add(Utility.FeatureSet.InterfaceSelection.SelectedInterface, selectedInterfaceFeatureData);
 
@@ -68,7 +66,7 @@ class InterfaceSelectionScript : FeatureScript
 	/// </summary>
 	/// <param name="selectedInterface"></param> New Interface 
 	/// <param name="node"></param>
-	internal void SetInterfaceSelection(FeatureInterfaceSelection.InterfacesRosemont selectedInterface, NetworkLayout.NetworkNode node)
+	internal void SetInterfaceSelection(FeatureInterfaceSelection.InterfacesBrividex selectedInterface, NetworkLayout.NetworkNode node)
 	{
 		this.FeatureData[Utility.FeatureSet.InterfaceSelection.SelectedInterface].Clear();
 		base.QueueAction(() => { this.WriteInterfaceSelection(selectedInterface, node); }, Utility.FeatureSet.InterfaceSelection.SelectedInterface, CommLayerInterface.ReadWriteStatus.Write, node);
@@ -120,14 +118,14 @@ class InterfaceSelectionScript : FeatureScript
 		{
 			currentInterface = -1;
 		}
-		SaveState((FeatureInterfaceSelection.InterfacesRosemont)currentInterface);
+		SaveState((FeatureInterfaceSelection.InterfacesBrividex)currentInterface);
 	}
 
 	/// <summary>
 	/// Saves the current interface in featuredata table
 	/// </summary>
 	/// <param name="selectedInterface"></param> Interface to be stored
-	private void SaveState(FeatureInterfaceSelection.InterfacesRosemont selectedInterface)
+	private void SaveState(FeatureInterfaceSelection.InterfacesBrividex selectedInterface)
 	{
 		DataRowCollection rows = this.FeatureData[Utility.FeatureSet.InterfaceSelection.SelectedInterface].Rows;
 		rows.Add(selectedInterface);
@@ -140,7 +138,7 @@ class InterfaceSelectionScript : FeatureScript
 	}
 
 	//Writes Interface Selection
-	private void WriteInterfaceSelection(FeatureInterfaceSelection.InterfacesRosemont interfaceType, NetworkLayout.NetworkNode node)
+	private void WriteInterfaceSelection(FeatureInterfaceSelection.InterfacesBrividex interfaceType, NetworkLayout.NetworkNode node)
 	{
 		int newMode = (int)interfaceType;
 		this.WriteMemoryBank(INTERFACE_SELECTION_MB, INTERFACE_SELECTION_ADDR, new byte[] { (byte)newMode }, node);

@@ -1,11 +1,7 @@
 using System;
-using Utility.DataRequests;
 using FeatureGenerics.ViewModel;
 using NetworkLayout;
 using System.Collections.Generic;
-using DeviceLayer.DeviceDataObjects.ngtConfig;
-using Utility.Types.Validator;
-using FeatureGenerics.Validator;
 
 namespace FeatureInterfaceSelection
 {
