@@ -27,10 +27,7 @@ namespace CommLayerInterface
 
 namespace NetworkLayout
 {
-    public class NetworkNode
-    {
-        public int ShortAddress { get; set; }
-    }
+    public class NetworkNode { }
 }
 
 namespace DeviceLayerInterface
