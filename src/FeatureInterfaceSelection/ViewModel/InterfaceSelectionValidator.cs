@@ -19,7 +19,7 @@ static class InterfaceSelectionValidator
             if (viewModelData.SelectedInterface.Value == ((Int32)InterfacesBrividex.Analog_1_10V))
             {
                 viewModelData.SelectedInterface.Status = ParameterStatus.Recommended;
-                viewModelData.SelectedInterface.StatusMessage = Strings.InterfaceSelectionTextOne;
+                viewModelData.SelectedInterface.StatusMessage = Strings.Validator_1To10VNotSupported;
             }
         }
 
@@ -28,7 +28,7 @@ static class InterfaceSelectionValidator
             if (viewModelData.SelectedInterface.Value == ((Int32)InterfacesBrividex.AmpDim))
             {
                 viewModelData.SelectedInterface.Status = ParameterStatus.Recommended;
-                viewModelData.SelectedInterface.StatusMessage = Strings.InterfaceSelectionTextTwo;
+                viewModelData.SelectedInterface.StatusMessage = Strings.Validator_AmpDimNotSupported;
             }
         }
 
@@ -37,13 +37,13 @@ static class InterfaceSelectionValidator
             if (viewModelData.SelectedInterface.Value == ((Int32)InterfacesBrividex.Line_SW))
             {
                 viewModelData.SelectedInterface.Status = ParameterStatus.Recommended;
-                viewModelData.SelectedInterface.StatusMessage = Strings.InterfaceSelectionTextThree;
+                viewModelData.SelectedInterface.StatusMessage = Strings.Validator_LineSwitchNotSupported;
             }
         }
         if (viewModelData.SelectedInterface.Value > ((Int32)InterfacesBrividex.Line_SW))
         {
             viewModelData.SelectedInterface.Status = ParameterStatus.Recommended;
-            viewModelData.SelectedInterface.StatusMessage = Strings.InterfaceSelectionTextSix;
+            viewModelData.SelectedInterface.StatusMessage = Strings.Validator_InterfaceNotSupported;
         }
 
     }

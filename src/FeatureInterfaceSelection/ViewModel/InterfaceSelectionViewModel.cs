@@ -185,11 +185,11 @@ namespace FeatureInterfaceSelection
 			{
 				{
 					InterfaceSelectionViewModelData.InterfaceSelectionParameters.SelectedDimmingCurve,
-					new Parameter<int>(InterfaceSelectionParameters.SelectedDimmingCurve, Strings.InterfaceSelectionTextFour)
+					new Parameter<int>(InterfaceSelectionParameters.SelectedDimmingCurve, Strings.Parameter_DaliDimmingCurve)
 				},
 				{
 					InterfaceSelectionViewModelData.InterfaceSelectionParameters.SelectedInterface,
-					new Parameter<int>(InterfaceSelectionViewModelData.InterfaceSelectionParameters.SelectedInterface, Strings.InterfaceSelectionTextFive)
+					new Parameter<int>(InterfaceSelectionViewModelData.InterfaceSelectionParameters.SelectedInterface, Strings.Parameter_Interface)
 				}
 			};
 		}
