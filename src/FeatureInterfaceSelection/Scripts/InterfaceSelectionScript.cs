@@ -31,8 +31,7 @@ class InterfaceSelectionScript : FeatureScript
 		#region Feature Data Setup
 
 		DataTable selectedInterfaceFeatureData = new DataTable();
-		DataColumn _interface = selectedInterfaceFeatureData.
-			Columns.Add(Utility.FeatureSet.InterfaceSelection.SelectedInterface, typeof(FeatureInterfaceSelection.InterfacesBrividex));
+		selectedInterfaceFeatureData.Columns.Add(Utility.FeatureSet.InterfaceSelection.SelectedInterface, typeof(FeatureInterfaceSelection.InterfacesBrividex));
 
 		base.FeatureData.Add(Utility.FeatureSet.InterfaceSelection.SelectedInterface, selectedInterfaceFeatureData);
 
@@ -51,8 +50,7 @@ class InterfaceSelectionScript : FeatureScript
 
 	public override List<ushort> UsedMemoryBanks()
 	{
-		List<ushort> mbs = new List<ushort>() { INTERFACE_SELECTION_MB };
-		return mbs;
+		return new List<ushort>() { INTERFACE_SELECTION_MB };
 	}
 
 	internal void RefreshInterfaceSelection(NetworkLayout.NetworkNode node)
@@ -140,8 +138,7 @@ class InterfaceSelectionScript : FeatureScript
 	//Writes Interface Selection
 	private void WriteInterfaceSelection(FeatureInterfaceSelection.InterfacesBrividex interfaceType, NetworkLayout.NetworkNode node)
 	{
-		int newMode = (int)interfaceType;
-		this.WriteMemoryBank(INTERFACE_SELECTION_MB, INTERFACE_SELECTION_ADDR, new byte[] { (byte)newMode }, node);
+		this.WriteMemoryBank(INTERFACE_SELECTION_MB, INTERFACE_SELECTION_ADDR, new byte[] { (byte)interfaceType }, node);
 		this.UnlockMemoryBank(INTERFACE_SELECTION_MB, node);
 		this.LockMemoryBank(INTERFACE_SELECTION_MB, node);
 	}
@@ -158,8 +155,7 @@ class InterfaceSelectionScript : FeatureScript
 	/// <param name="node"></param>
 	private void WriteDaliDimCurve(int dimCurve, NetworkLayout.NetworkNode node)
 	{
-		int addr = SELECT_DIM_CURVE_CMD;
-		this.WriteCommand(addr, new byte[] { (byte)dimCurve }, node);
+		this.WriteCommand(SELECT_DIM_CURVE_CMD, new byte[] { (byte)dimCurve }, node);
 		this.WriteCommand(SET_DTR_CMD, new byte[] { 0 }, node);
 	}
 
