@@ -4,7 +4,6 @@ using FeatureGenerics.DataHandler;
 
 using FeatureGenerics.Interfaces;
 using Utility;
-using FeatureInterfaceSelection;
 using FeatureGenerics.Scripts;
 using NetworkLayout;
 using DeviceLayerInterface;

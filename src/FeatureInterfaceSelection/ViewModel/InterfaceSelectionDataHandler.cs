@@ -98,7 +98,7 @@ internal class InterfaceSelectionDataHandler : FeatureDataHandlerBase, IFileData
         ExecuteReadWriteFunction(() => (Script as InterfaceSelectionScript).SetInterfaceSelection(selectedInterface, WriteNode), FeatureSet.InterfaceSelection.SelectedInterface);
         if (currentModel.SelectedInterface.Value == (Int32)InterfacesBrividex.DALI)
         {
-            Int32 dimmingCurve = (Int32)currentModel.SelectedDimmingCurve.Value;
+            Int32 dimmingCurve = currentModel.SelectedDimmingCurve.Value;
             ExecuteReadWriteFunction(() => (Script as InterfaceSelectionScript).SetDimmingCurve(dimmingCurve, WriteNode), FeatureSet.InterfaceSelection.DaliDimmingCurve);
         }
     }

@@ -32,7 +32,7 @@ static class InterfaceSelectionValidator
             }
         }
 
-        if ((viewModelData.HasLineSwitch == false))
+        if (viewModelData.HasLineSwitch == false)
         {
             if (viewModelData.SelectedInterface.Value == ((Int32)InterfacesBrividex.Line_SW))
             {

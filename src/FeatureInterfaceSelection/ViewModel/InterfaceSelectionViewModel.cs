@@ -115,11 +115,11 @@ namespace FeatureInterfaceSelection
 
 			if (compareConfiguration)
 			{
-				isEqual = isEqual && ((Parameter)this.SelectedInterface).Equals(model.SelectedInterface);
+				isEqual = isEqual && this.SelectedInterface.Equals(model.SelectedInterface);
 
-				if (this.SelectedInterface.Value == 0) //Only compare dim curve if interface selection is set to DALI Dim
+				if (this.SelectedInterface.Value == (int)InterfacesBrividex.DALI) //Only compare dim curve if interface selection is set to DALI Dim
 				{
-					isEqual = isEqual && ((Parameter)this.SelectedDimmingCurve).Equals(model.SelectedDimmingCurve);
+					isEqual = isEqual && this.SelectedDimmingCurve.Equals(model.SelectedDimmingCurve);
 				}
 			}
 
