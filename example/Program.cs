@@ -1,4 +1,4 @@
-// The start: does the host program's part for one driver stand-in, through the plug-in's own classes.
+// Example: does the host program's part for one driver stand-in, through the plug-in's own classes.
 // Arguments: interface (InterfacesBrividex name or number), DALI dimming curve, what the driver
 // supports (comma list of AmpDim, 1-10V, LineSwitch).
 using System;

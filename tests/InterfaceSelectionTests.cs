@@ -9,7 +9,7 @@ using FeatureInterfaceSelection;
 using Xunit;
 using Plugin = FeatureInterfaceSelection.FeatureInterfaceSelection;
 
-public class JobTests
+public class InterfaceSelectionTests
 {
     private readonly Plugin plugin = new Plugin();
     private readonly DaliDriver driver = new DaliDriver { Supports1To10V = true };
@@ -17,7 +17,7 @@ public class JobTests
     private readonly FeatureDataHandlerBase handler;
     private readonly List<string> errors = new List<string>();
 
-    public JobTests()
+    public InterfaceSelectionTests()
     {
         model = (InterfaceSelectionViewModel)plugin.GetViewModel(1);
         plugin.InitializeViewModel(driver, model);
@@ -34,7 +34,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job1_GetViewModel_GivesDefaults()
+    public void GetViewModel_GivesDefaults()
     {
         Assert.Equal("InterfaceSelection", plugin.FeatureId);
         Assert.Equal(plugin.FeatureId, model.FeatureId);
@@ -45,7 +45,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job2_InitializeViewModel_TakesWhatDriverSupports()
+    public void InitializeViewModel_TakesWhatDriverSupports()
     {
         var other = (InterfaceSelectionViewModel)plugin.GetViewModel(1);
         plugin.InitializeViewModel(new DaliDriver { SupportsAmpDim = true, SupportsLineSwitch = true }, other);
@@ -53,7 +53,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job3_ValueOutsideRange_MakesModelInvalid()
+    public void ValueOutsideRange_MakesModelInvalid()
     {
         model.SelectedDimmingCurve.Value = 2;
         Assert.False(model.IsValid);
@@ -79,7 +79,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job4_ReadConfiguration_FillsTempModel()
+    public void ReadConfiguration_FillsTempModel()
     {
         driver.Bank(0xCB6A)[13] = (byte)InterfacesBrividex.AmpDim;
         driver.DimmingCurve = 1;
@@ -99,7 +99,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job5_WriteConfiguration_WritesInterfaceAndDaliCurve()
+    public void WriteConfiguration_WritesInterfaceAndDaliCurve()
     {
         driver.Bank(0xCB6A)[13] = 3;
         model.SelectedDimmingCurve.Value = 1;
@@ -128,7 +128,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job6_GetFeatureData_SavesBothItems()
+    public void GetFeatureData_SavesBothItems()
     {
         model.SelectedDimmingCurve.Value = 1;
         var fileHandler = (IFileDataHandler)handler;
@@ -151,7 +151,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job7_SetFeatureData_LoadsValidatedCopy()
+    public void SetFeatureData_LoadsValidatedCopy()
     {
         var fileHandler = (IFileDataHandler)handler;
         model.SelectedInterface.Value = (int)InterfacesBrividex.AmpDim;
@@ -168,7 +168,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job8_EqualsAndCopy_CompareValuesAndDriverFlags()
+    public void EqualsAndCopy_CompareValuesAndDriverFlags()
     {
         var clone = (InterfaceSelectionViewModelData)model.Clone();
         Assert.True(model.Equals(clone));
